@@ -177,9 +177,14 @@ namespace Tests
                 Plugin.KeyUp(key);
         }
 
+        private static IEnumerable<FrameworkElement> Elements()
+        {
+            return Plugin.Walk().Select(item => item.Key);
+        }
+
         private static FrameworkElement Visible(string name)
         {
-            return Plugin.Walk().Select(item => item.Key).FirstOrDefault(e => e.Name == name);
+            return Elements().FirstOrDefault(e => e.Name == name);
         }
 
         /// <summary>
@@ -187,13 +192,13 @@ namespace Tests
         /// </summary>
         private static List<SpriteBase> HeadsInPlay()
         {
-            return Plugin.Walk().Select(item => item.Key).OfType<SpriteBase>()
+            return Elements().OfType<SpriteBase>()
                 .Where(s => (s is ucHead || s is ucHeadBad) && Top(s) > -100).ToList();
         }
 
         private static double LeverAngle()
         {
-            return Plugin.Walk().Select(item => item.Key).OfType<ucLever>().Single().RotationTransform.Angle;
+            return Elements().OfType<ucLever>().Single().RotationTransform.Angle;
         }
 
         private static double Left(UIElement element)
