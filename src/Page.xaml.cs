@@ -409,8 +409,8 @@ namespace SortTheFoobars
                 AddAHead();
             }
 
-            // check to see if level is done
-            if (_numHeadsScored == _numHeadsThisLevel * 2)
+            // check to see if level is done; a head on the wrong ground in this tick has failed it
+            if (_numHeadsScored == _numHeadsThisLevel * 2 && !_gamePaused)
             {
                 DoCompletedLevel();
             }

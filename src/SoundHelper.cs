@@ -41,9 +41,12 @@ namespace SortTheFoobars
             MediaElement element = sender as MediaElement;
             if (element.Volume == 0)
                 element.Volume = 0.5;
-            // Looping always restarts the first copy, whichever one ended.
+            // Looping rewinds and restarts the copy that ended.
             if (LoopSound)
-                _sounds[0].Play();
+            {
+                element.Stop();
+                element.Play();
+            }
         }
 
         /// <summary>

@@ -149,11 +149,13 @@ namespace SortTheFoobars
             double width = this.getWidth;
             double height = this.getHeight;
 
-            Point topLeft = new Point(Convert.ToDouble(this.GetValue(Canvas.LeftProperty)),
-                                            Convert.ToDouble(this.GetValue(Canvas.TopProperty)) );
+            // Left and Top hold the centre: SetSize's translate draws the sprite half its size up
+            // and to the left of them.
+            Point topLeft = new Point(Convert.ToDouble(this.GetValue(Canvas.LeftProperty)) - width / 2,
+                                            Convert.ToDouble(this.GetValue(Canvas.TopProperty)) - height / 2 );
             
-            Point bottomRight = new Point(Convert.ToDouble(this.GetValue(Canvas.LeftProperty)) + width,
-                                          Convert.ToDouble(this.GetValue(Canvas.TopProperty)) + height);
+            Point bottomRight = new Point(Convert.ToDouble(this.GetValue(Canvas.LeftProperty)) + width / 2,
+                                          Convert.ToDouble(this.GetValue(Canvas.TopProperty)) + height / 2);
 
             return new Rect(topLeft, bottomRight);
         }

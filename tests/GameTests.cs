@@ -92,6 +92,20 @@ namespace Tests
         }
 
         [Fact]
+        public void TheLastHeadOnTheWrongGroundFailsTheLevelWithoutCompletingIt()
+        {
+            Plugin.Click("btnStart");
+            List<SpriteBase> dropped = new List<SpriteBase>();
+            RunUntil(() => Visible("btnRetry") != null, () =>
+            {
+                dropped.AddRange(HeadsInPlay().Except(dropped));
+                Steer(true, dropped.Count == 4 ? dropped[3] : null);
+            });
+            Assert.Equal(3, Regex.Matches(_output.ToString(), "play /sounds/score.wma").Count);
+            Assert.Null(Visible("btnContinue"));
+        }
+
+        [Fact]
         public void EveryHeadOnItsOwnGroundScoresAndCompletesTheLevel()
         {
             Plugin.Click("btnStart");
@@ -144,6 +158,14 @@ namespace Tests
             for (int i = 0; i < 4; i++)
                 sound.Play();
             Assert.Equal(2, Regex.Matches(_output.ToString(), "play /sounds/score.wma").Count);
+
+            // Looping replays each copy that ends, 1 and 2; copy 0, stopped and muted, stays out.
+            sound.LoopSound = true;
+            MediaElement first = (MediaElement)canvas.Children[0];
+            first.Stop();
+            first.Volume = 0;
+            Plugin.Run(0.02);
+            Assert.Equal(4, Regex.Matches(_output.ToString(), "play /sounds/score.wma").Count);
         }
 
         private static void RunUntil(Func<bool> done, Action everyFrame = null)
@@ -159,12 +181,13 @@ namespace Tests
 
         /// <summary>
         /// Steers the lowest head on the lever as a player would, towards its own side or the
-        /// other: holds that side's key while the lever leans less than 10 degrees to it.
+        /// other (and the contrary head the other way): holds that side's key while the lever leans
+        /// less than 10 degrees to it.
         /// </summary>
-        private static void Steer(bool toOwnGround)
+        private static void Steer(bool toOwnGround, SpriteBase contrary = null)
         {
             SpriteBase head = HeadsInPlay().Where(h => Top(h) < 300 && Math.Abs(Left(h) - 320) < 160).OrderByDescending(Top).FirstOrDefault();
-            bool right = head != null && (head is ucHead) == toOwnGround;
+            bool right = head != null && (head is ucHead) == (toOwnGround != (head == contrary));
             Hold(Key.Right, right && LeverAngle() < 10);
             Hold(Key.Left, head != null && !right && LeverAngle() > -10);
         }
