@@ -24,14 +24,14 @@ namespace SortTheFoobars
             this.BodyObject = BodyFactory.Instance.CreateRectangleBody(physicsSim, (float)getWidth, (float)getHeight, 1.0f);
             this.BodyObject.IsStatic = true;
 
-            Geom geomSword = GeomFactory.Instance.CreateRectangleGeom(physicsSim, this.BodyObject, (float)getWidth, (float)getHeight);
+            Geom geom = GeomFactory.Instance.CreateRectangleGeom(physicsSim, this.BodyObject, (float)getWidth, (float)getHeight);
             // A restitution above 1 makes heads bounce off this ground with more speed than they
             // arrived with.
-            geomSword.RestitutionCoefficient = 1.2f;
-            geomSword.FrictionCoefficient = 5.0f;
+            geom.RestitutionCoefficient = 1.2f;
+            geom.FrictionCoefficient = 5.0f;
             // The heads' collision handlers match this exact tag string to set HasHitRightGround.
             // Renaming it would stop right-side landings from being detected.
-            geomSword.Tag = "groundRight";
+            geom.Tag = "groundRight";
 
             Update();
         }

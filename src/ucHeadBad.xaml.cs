@@ -28,12 +28,12 @@ namespace SortTheFoobars
 
             BodyObject = BodyFactory.Instance.CreateCircleBody(physicsSim, ((float)getWidth) / 2.0f, 0.5f);
 
-            Geom geomSword = GeomFactory.Instance.CreateCircleGeom(physicsSim, BodyObject, ((float)getWidth) / 2.0f, 20);
-            geomSword.Tag = "headBad";
+            Geom geom = GeomFactory.Instance.CreateCircleGeom(physicsSim, BodyObject, ((float)getWidth) / 2.0f, 20);
+            geom.Tag = "headBad";
             // All bad heads share one collision group, so in Farseer they pass through each other
             // and collide only with other geometry.
-            geomSword.CollisionGroup = 200;
-            geomSword.Collision += new Geom.CollisionEventHandler(HandleCollision);
+            geom.CollisionGroup = 200;
+            geom.Collision += new Geom.CollisionEventHandler(HandleCollision);
 
             _soundOuchy = new List<SoundHelper>();
             _soundOuchy.Add(new SoundHelper(canvas, "/sounds/ouchy_ow.wma", 3));
