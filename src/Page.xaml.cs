@@ -442,14 +442,14 @@ namespace SortTheFoobars
         private void LayoutContent()
         {
             // detect browser/silverlight space
-            double browsX = Application.Current.Host.Content.ActualHeight;
-            double browsY = Application.Current.Host.Content.ActualWidth;
+            double browsY = Application.Current.Host.Content.ActualHeight;
+            double browsX = Application.Current.Host.Content.ActualWidth;
 
             double sprtX = _parentCanvas.Width;
             double sprtY = _parentCanvas.Height;
 
-            double ratioX = browsY / sprtX;
-            double ratioY = browsX / sprtY;
+            double ratioX = browsX / sprtX;
+            double ratioY = browsY / sprtY;
 
             // The smaller ratio is used so the whole canvas fits without changing its shape. The
             // canvas is then centred on the other axis. For example, an 1000x600 host with an
@@ -461,8 +461,8 @@ namespace SortTheFoobars
             st.ScaleX = scale;
             st.ScaleY = scale;
 
-            _parentCanvas.SetValue(Canvas.TopProperty, (browsX - scale * sprtY) / 2);
-            _parentCanvas.SetValue(Canvas.LeftProperty, (browsY - scale * sprtX) / 2);
+            _parentCanvas.SetValue(Canvas.TopProperty, (browsY - scale * sprtY) / 2);
+            _parentCanvas.SetValue(Canvas.LeftProperty, (browsX - scale * sprtX) / 2);
 
         }
     }
