@@ -179,9 +179,6 @@ namespace SortTheFoobars
 
         private void SetupLevel()
         {
-            // This generator is not used here.
-            Random rndm = new Random();
-
             _ucLevelFailed.Visibility = Visibility.Collapsed;
             _ucLevelSuccess.Visibility = Visibility.Collapsed;
 
@@ -289,7 +286,7 @@ namespace SortTheFoobars
                         // The start X is picked from 300 to 339, since the upper bound of Next is
                         // exclusive. This is just above the lever's centre, and Y = -60 is above
                         // the top edge.
-                        head.BodyObject.Position = new FarseerGames.FarseerPhysics.Mathematics.Vector2((float)(rndm.Next(300, 340)), -60);
+                        head.BodyObject.Position = new FarseerGames.FarseerPhysics.Mathematics.Vector2(rndm.Next(300, 340), -60);
                         head.Update();
 
                         head.BodyObject.Enabled = true;
@@ -312,7 +309,7 @@ namespace SortTheFoobars
                         head.BodyObject.ClearForce();
                         head.BodyObject.ClearTorque();
                         head.BodyObject.LinearVelocity = new FarseerGames.FarseerPhysics.Mathematics.Vector2(0, 0);
-                        head.BodyObject.Position = new FarseerGames.FarseerPhysics.Mathematics.Vector2((float)(rndm.Next(300, 340)), -60);
+                        head.BodyObject.Position = new FarseerGames.FarseerPhysics.Mathematics.Vector2(rndm.Next(300, 340), -60);
                         head.Update();
 
                         head.BodyObject.Enabled = true;

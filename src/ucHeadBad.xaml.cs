@@ -24,8 +24,6 @@ namespace SortTheFoobars
             timeLineOuchy.Completed += new EventHandler(_timeLineOuchy_Completed);
             timelineScore.Completed += new EventHandler(_timelineScore_Completed);
 
-            Random rndm = new Random();
-
             BodyObject = BodyFactory.Instance.CreateCircleBody(physicsSim, ((float)getWidth) / 2.0f, 0.5f);
 
             Geom geom = GeomFactory.Instance.CreateCircleGeom(physicsSim, BodyObject, ((float)getWidth) / 2.0f, 20);
